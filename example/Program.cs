@@ -32,9 +32,10 @@ public static class Program
 			}
 			Frame();
 			Show("Level " + level);
-			Find<GameManager>("GameManager").ChangeState("Pause");
+			GameManager game = Find<GameManager>("GameManager");
+			game.ChangeState("Pause");
 			Show("Pause");
-			Find<GameManager>("GameManager").ChangeState("Play");
+			game.ChangeState("Play");
 			Show("Resume");
 
 			// the traffic car reaches its waypoint, then drives through the brake zone
@@ -51,8 +52,9 @@ public static class Program
 
 			Crash();
 			Crash();
-			Find<GameManager>("GameManager").LevelRestart();
+			game.LevelRestart();
 			Frame();
+			game = Find<GameManager>("GameManager");
 			Show("Restart");
 			Crash();
 			WinColl player = Find<WinColl>("Player");
@@ -60,8 +62,8 @@ public static class Program
 			player.gameObject.SendMessage("OnTriggerStay", zone.transform.Find("analpinetration").GetComponent<Collider>());
 			Frame();
 			Show("Parked at rest in the zone");
-			Find<GameManager>("GameManager").OpenGameURL();
-			Find<GameManager>("GameManager").LoadMenulLevel();
+			game.OpenGameURL();
+			game.LoadMenulLevel();
 			Frame();
 			Show("Levels");
 		}
@@ -198,9 +200,10 @@ public static class Program
 		GameManager game = Find<GameManager>("GameManager");
 		WinColl player = Find<WinColl>("Player");
 		Car car = Find<Car>("Traffic");
+		NavMeshAgent agent = car.GetComponent<NavMeshAgent>();
 		GameObject screen = new[] { game.screenLose, game.screenWin, game.screenGame }.First(s => s.activeSelf);
 		string stars = screen == game.screenWin ? " with " + screen.transform.Find("Image").GetComponent<Image>().sprite.name : "";
 		Console.WriteLine($"[{step}] level {game.playerInfo.LevelCurrent}, {game.gameState}, screen {screen.name}{stars}, arrow {player.strelka.transform.forward}, "
-			+ $"{player.CrushText.text}, traffic to {car.current_wp.gameObject.name} {car.GetComponent<NavMeshAgent>().destination} at {car.GetComponent<NavMeshAgent>().speed}");
+			+ $"{player.CrushText.text}, traffic to {car.current_wp.gameObject.name} {agent.destination} at {agent.speed}");
 	}
 }
