@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 #region public
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// AI traffic car that wanders the waypoint graph and slows in brake zones.

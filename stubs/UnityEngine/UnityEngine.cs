@@ -326,15 +326,3 @@ namespace UnityEngine.UI
 		public string text;
 	}
 }
-
-// Car.cs names this namespace and uses nothing in it; a namespace is seen by other assemblies only
-// through a type
-namespace UnityEngine.SocialPlatforms
-{
-	/// <summary>
-	/// Nothing; it only makes the namespace exist.
-	/// </summary>
-	internal static class Empty
-	{
-	}
-}
