@@ -26,8 +26,7 @@ public class Car : MonoBehaviour {
             if (current_wp.GetComponent<WP>().next_wps.Length > 0)
             {
                 int index_wp = Random.Range(0, current_wp.GetComponent<WP>().next_wps.Length);
-                Transform tr = current_wp.GetComponent<WP>().next_wps[index_wp];
-                current_wp = tr;
+                current_wp = current_wp.GetComponent<WP>().next_wps[index_wp];
 
                 GetComponent<NavMeshAgent>().SetDestination(current_wp.position);
             }
