@@ -44,18 +44,18 @@ public class GameManager : MonoBehaviour
 			case "Play" :
 				gameState = GameState.Play;
 				Time.timeScale = 1;
-				foreach(AudioSource tmp in allAudioSources)
+				foreach(AudioSource audioSource in allAudioSources)
 				{
-					tmp.Play();
+					audioSource.Play();
 				}
 				break;
 			
 			case "Pause" :
 				gameState = GameState.Pause;
 				Time.timeScale = 0;
-				foreach(AudioSource tmp in allAudioSources)
+				foreach(AudioSource audioSource in allAudioSources)
 				{
-					tmp.Pause();
+					audioSource.Pause();
 				}
 				break;
 			
@@ -75,7 +75,7 @@ public class GameManager : MonoBehaviour
 			default :
 				Debug.LogWarning("STATE NOT FOUND!");
 				break;
-		};
+		}
 	}
 
 	// restart current level
@@ -114,9 +114,9 @@ public class GameManager : MonoBehaviour
 		// Sources are gathered again here so audio that was not in the assigned list is also
 		// paused.
 		allAudioSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
-		foreach(AudioSource tmp in allAudioSources)
+		foreach(AudioSource audioSource in allAudioSources)
 		{
-			tmp.Pause();
+			audioSource.Pause();
 		}
 		Time.timeScale = 0;
 		gameState = GameState.Lose;
@@ -130,9 +130,9 @@ public class GameManager : MonoBehaviour
 	public void Win() 
 	{
 		allAudioSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
-		foreach(AudioSource tmp in allAudioSources)
+		foreach(AudioSource audioSource in allAudioSources)
 		{
-			tmp.Pause();
+			audioSource.Pause();
 		}
 		Time.timeScale = 0;
 		gameState = GameState.Win;

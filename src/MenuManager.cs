@@ -70,7 +70,7 @@ public class MenuManager : MonoBehaviour
 	public void HidePanel(RectTransform panelRect)		
 	{
 	    // 10000 units on x is assumed to be far enough off screen.
-	    panelRect.anchoredPosition = new Vector2(10000.0f, 0.0f);;	// hide panel
+	    panelRect.anchoredPosition = new Vector2(10000.0f, 0.0f);	// hide panel
 	}
 	
 	// load level with levelID
