@@ -14,14 +14,14 @@ public class WinColl : MonoBehaviour {
     public int crush;
     public Text CrushText;
 
-    private Rigidbody carRG;
+    private Rigidbody carRigidbody;
 
 	// Use this for initialization
 	void Start () {
         crush = 0;
 
         Debug.Log(PlayerPrefs.GetInt("LevelCurrent"));
-        carRG = GetComponent<Rigidbody>();
+        carRigidbody = GetComponent<Rigidbody>();
         
         // LevelCurrent is 1-based, so level 1 enables winzone[0]; a missing key reads 0 and gives
         // index -1.
@@ -37,7 +37,7 @@ public class WinColl : MonoBehaviour {
         {
             Debug.Log("LOLO");
             // проверка на то, что бы машина полностью остановилась
-            if (carRG.velocity.magnitude <= 0.1f)
+            if (carRigidbody.velocity.magnitude <= 0.1f)
             {
                 // Вызов фугкции из игрового менеджера
                 GameObject.Find("GameManager").GetComponent<GameManager>().Win();
