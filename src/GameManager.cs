@@ -185,13 +185,13 @@ public class GameManager : MonoBehaviour
 
 	int GetLevelStar()
 	{
-		int star = 0;
+		int levelStar = 0;
 		// Stars are stored per level under "lvl" plus the 1-based level number, e.g. "lvl3".
-		string tmpKey = "lvl" + playerInfo.LevelCurrent;
-		if(PlayerPrefs.HasKey(tmpKey))
-			star = PlayerPrefs.GetInt(tmpKey);		
+		string starKey = "lvl" + playerInfo.LevelCurrent;
+		if(PlayerPrefs.HasKey(starKey))
+			levelStar = PlayerPrefs.GetInt(starKey);		
 
-		return star;
+		return levelStar;
 	}
 
 	// save stars for player's level
@@ -199,19 +199,19 @@ public class GameManager : MonoBehaviour
 	{
 		// player level best results (stars)
 		int levelSavedStars = 0;	
-		string tmpKey = "lvl" + playerInfo.LevelCurrent;
+		string starKey = "lvl" + playerInfo.LevelCurrent;
 
 		// Only a better result overwrites a saved one; a first win is always stored, even with 0
 		// stars.
-		if(PlayerPrefs.HasKey(tmpKey))
+		if(PlayerPrefs.HasKey(starKey))
 		{
 			// if already won (has any stars)
-			levelSavedStars = PlayerPrefs.GetInt(tmpKey);
+			levelSavedStars = PlayerPrefs.GetInt(starKey);
 			
 			// if the results have been improved
 			if(levelSavedStars < stars)
 			{	
-				PlayerPrefs.SetInt(tmpKey, stars);
+				PlayerPrefs.SetInt(starKey, stars);
 				Debug.Log("saved stars: ");
 				Debug.Log(stars);
 			}
@@ -219,7 +219,7 @@ public class GameManager : MonoBehaviour
 		else
 		{
 			// if win first time
-			PlayerPrefs.SetInt(tmpKey, stars);	
+			PlayerPrefs.SetInt(starKey, stars);	
 			Debug.Log("saved stars: ");
 			Debug.Log(stars);
 		}

@@ -119,12 +119,12 @@ public class MenuManager : MonoBehaviour
 				{	
 					// check if it is real star 
 					int levelStar = 0;
-					string tmpKey = "lvl" + (i + 1);
+					string starKey = "lvl" + (i + 1);
 
-					if(PlayerPrefs.HasKey(tmpKey))
+					if(PlayerPrefs.HasKey(starKey))
 					{
 						// if already won (has any stars)
-						levelStar = PlayerPrefs.GetInt(tmpKey);
+						levelStar = PlayerPrefs.GetInt(starKey);
 					}
 	
 					// load star img
